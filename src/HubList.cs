@@ -30,7 +30,7 @@ namespace SmartDC
 		{
 			// Hubs.txt lives beside the executable. FileMode.Create truncates the old file, and
 			// each hub is written on its own line.
-			FileStream fs = new FileStream(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase), "Hubs.txt"), FileMode.Create);
+			FileStream fs = new FileStream(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Hubs.txt"), FileMode.Create);
 			StreamWriter sw = new StreamWriter(fs);
 			foreach (string hub in hubs)
 				sw.WriteLine(hub);
@@ -41,7 +41,7 @@ namespace SmartDC
 
 		public void Load()
 		{
-			string path = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase), "Hubs.txt");
+			string path = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Hubs.txt");
 			// With no file, the current list is left untouched; otherwise the list is replaced.
 			if (!File.Exists(path))
 				return;

@@ -44,7 +44,7 @@ namespace SmartDC
         {
             // FileMode.Create truncates the file, so every save rewrites all entries as one
             // "key=value" line each.
-            FileStream fs = new FileStream(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase), "Settings.ini"), FileMode.Create);
+            FileStream fs = new FileStream(Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Settings.ini"), FileMode.Create);
             StreamWriter sw = new StreamWriter(fs);
 
             foreach (KeyValuePair<string, string> pair in settings)
@@ -55,7 +55,7 @@ namespace SmartDC
         }
         public void Load()
         {
-            string stPath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase), "Settings.ini");
+            string stPath = Path.Combine(Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location), "Settings.ini");
 
             // A missing file leaves the current entries untouched. They are cleared only when the
             // file exists.
