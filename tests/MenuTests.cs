@@ -1,5 +1,7 @@
 using System.Drawing;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
 using System.IO;
 using System.Windows.Forms;
 using SmartDC;
@@ -8,6 +10,22 @@ using Xunit;
 
 public class MenuTests
 {
+    [Fact]
+    public void ExeStartsAndItsWindowHoldsTheBarsAroundTheList()
+    {
+        using (Process exe = Process.Start("mono", "\"" + Path.Combine(Engine.Folder, "SmartDC.exe") + "\""))
+        {
+            Assert.False(exe.WaitForExit(3000));
+            exe.Kill();
+        }
+        using (MainForm form = Helpers.Start("hub-folder", null, null))
+        {
+            TouchList list = Helpers.List(form);
+            Assert.Equal(list.Top, form.Controls.OfType<SearchBar>().Single().Bottom);
+            Assert.Equal(list.Bottom, form.Controls.OfType<ChatBar>().Single().Top);
+        }
+    }
+
     [Fact]
     public void RowWithChildrenSlidesToThemAndEscapeSlidesBack()
     {
