@@ -55,6 +55,13 @@ public class EngineTests
             Assert.Contains(seen, status => Regex.IsMatch(status, @"Speed: [1-9][\d.]* KB/s Sources: 1/1$"));
             Assert.Contains(seen, status => Regex.IsMatch(status, @"^Verifying file\.\.\. \d+%$"));
             Assert.Equal(data, File.ReadAllBytes(Path.Combine(settings["DownloadFolder"], "film.avi")));
+
+            Helpers.Share(hub, "alice", "empty.txt", 0, 0);
+            Helpers.Call(form, "OnKeyDown", new KeyEventArgs(Keys.Escape));
+            DownloadTouchItem empty = Helpers.Queue(form, "empty");
+            Assert.Equal(new object[] { "empty.txt", 100, "Verifying file... 100%" }, new object[] { empty.FileName, empty.Progress, empty.Status });
+            Helpers.Call(form, "RefreshDownloads", null, EventArgs.Empty);
+            Assert.Equal("Download complete", empty.Status);
         }
     }
 

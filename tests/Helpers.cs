@@ -94,7 +94,7 @@ static class Helpers
         Call(bar, "OnMouseUp", e);
     }
 
-    /// <summary>Searches for text, taps the first result, and returns its row under "Downloads".</summary>
+    /// <summary>Searches for text, taps the first result, and returns its row, the last under "Downloads".</summary>
     public static DownloadTouchItem Queue(MainForm form, string text)
     {
         TouchList list = List(form);
@@ -102,7 +102,7 @@ static class Helpers
         Tap(list, list.Page.Items[0]);
         Call(form, "OnKeyDown", new KeyEventArgs(Keys.Escape));
         Tap(list, Row<BaseTouchItem>(list, row => row.Text == "Downloads"));
-        return (DownloadTouchItem)list.Page.Items[0];
+        return (DownloadTouchItem)list.Page.Items.Last();
     }
 
     /// <summary>Waits until the condition holds, for ten seconds at the most.</summary>

@@ -83,8 +83,8 @@ namespace SmartDC.Controls
 
 
 			// Multiplying before dividing keeps integer precision. For example, 512 of 2048 bytes
-			// gives 51200 / 2048 = 25.
-			Progress = (int)((Program.Engine.GetDownloadedSize(DownloadItem) * 100) / Size);
+			// gives 51200 / 2048 = 25. A zero-byte file has all its bytes.
+			Progress = Size == 0 ? 100 : (int)((Program.Engine.GetDownloadedSize(DownloadItem) * 100) / Size);
 
             // Status is rebuilt on every call. Any search text is set first, and the speed text is
             // then appended to it.
@@ -127,8 +127,8 @@ namespace SmartDC.Controls
             else if (!Done && Progress == 100)
             {
                 // All bytes are present but the item is not Done, so this shows verified segments.
-                // For example, 3 of 12 gives 25%. This replaces any search text.
-                Status = string.Format("Verifying file... {0}%", 100 * DownloadItem.VerifiedSegmentCount / DownloadItem.TotalVerifySegmentCount);
+                // For example, 3 of 12 gives 25%, and none of none 100%. This replaces any search text.
+                Status = string.Format("Verifying file... {0}%", DownloadItem.TotalVerifySegmentCount == 0 ? 100 : 100 * DownloadItem.VerifiedSegmentCount / DownloadItem.TotalVerifySegmentCount);
             }
             else
             {
