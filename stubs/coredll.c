@@ -1,4 +1,4 @@
-/* Stand-in for coredll.dll, the Windows CE system library, with the four calls that Util makes.
+/* Stand-in for coredll.dll, the Windows CE system library, with the six calls that Util makes.
  * The device model is this machine's hardware name, and text is measured by libgdiplus. */
 #include <stdio.h>
 #include <sys/utsname.h>
@@ -11,10 +11,12 @@ typedef struct { int left, top, right, bottom; } RECT;
 
 int GdipCreateBitmapFromScan0(int width, int height, int stride, int format, void *scan0, void **bitmap);
 int GdipGetImageGraphicsContext(void *image, void **graphics);
+int GdipDeleteGraphics(void *graphics);
 int GdipMeasureString(void *graphics, const unsigned short *text, int length, void *font,
                       const RectF *layout, void *format, RectF *box, int *fitted, int *lines);
 
 static void *selected_font;
+static void *bitmap;
 
 int SystemParametersInfo(unsigned int action, unsigned int size, char *buffer, unsigned int winIni)
 {
@@ -25,13 +27,26 @@ int SystemParametersInfo(unsigned int action, unsigned int size, char *buffer, u
     return 1;
 }
 
-/* A graphics on a 1x1 bitmap, the drawing context that text is measured on. */
+/* A new graphics on one 1x1 bitmap, the drawing context that text is measured on. */
 void *GetDC(void *hwnd)
 {
-    void *bitmap = NULL, *graphics = NULL;
-    GdipCreateBitmapFromScan0(1, 1, 0, 0x26200A /* 32bpp ARGB */, NULL, &bitmap);
+    void *graphics = NULL;
+    if (bitmap == NULL)
+        GdipCreateBitmapFromScan0(1, 1, 0, 0x26200A /* 32bpp ARGB */, NULL, &bitmap);
     GdipGetImageGraphicsContext(bitmap, &graphics);
     return graphics;
+}
+
+int ReleaseDC(void *hwnd, void *hdc)
+{
+    return GdipDeleteGraphics(hdc) == 0;
+}
+
+/* Under Mono, Font.ToHfont hands out the font's own GDI+ object, which the Font frees when it
+ * is disposed, so there is nothing to free here. */
+int DeleteObject(void *object)
+{
+    return 1;
 }
 
 /* Remembers the font that DrawText measures with, and returns the one remembered before. */

@@ -159,6 +159,8 @@ namespace SmartDC
 				// The DC's previous font is selected back before the Graphics is disposed.
 				SelectObject(hDC, hNewFont);
 			}
+			ReleaseDC(control.Handle, hDC);
+			DeleteObject(hFont);
 
 			return sz;
 		}
@@ -171,6 +173,12 @@ namespace SmartDC
 
 		[DllImport("coredll.dll")]
 		private static extern IntPtr SelectObject(IntPtr hDC, IntPtr hObject);
+
+		[DllImport("coredll.dll")]
+		private static extern int ReleaseDC(IntPtr hWnd, IntPtr hDC);
+
+		[DllImport("coredll.dll")]
+		private static extern bool DeleteObject(IntPtr hObject);
 
 		private const int DT_CALCRECT = 0x400;
 		private const int DT_WORDBREAK = 0x10;
