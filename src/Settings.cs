@@ -64,10 +64,10 @@ namespace SmartDC
 
             settings.Clear();
 
-            FileStream fs = new FileStream(stPath, FileMode.Open, FileAccess.Read);
-            StreamReader sr = new StreamReader(fs);
-
-            string st = sr.ReadToEnd();
+            string st;
+            using (FileStream fs = new FileStream(stPath, FileMode.Open, FileAccess.Read))
+            using (StreamReader sr = new StreamReader(fs))
+                st = sr.ReadToEnd();
 
             // Lines split on '\n' only. The value is trimmed, which drops a trailing '\r', but the
             // key is not. Text after the first '=' is the value, lines without '=' are ignored,
@@ -82,9 +82,6 @@ namespace SmartDC
                 if (pos != -1)
                     settings.Add(pairText.Substring(0, pos), pairText.Substring(pos + 1).Trim());
             }
-
-            sr.Close();
-            fs.Close();
         }
     }
 }
