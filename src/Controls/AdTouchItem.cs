@@ -45,7 +45,7 @@ namespace SmartDC.Controls
 
             if (!Selected)
             {
-                g.FillRectangle(Host.Brushes.Backrgound, rect);
+                g.FillRectangle(Host.Brushes.Background, rect);
                 textBrush = Host.Brushes.Text;
             }
             else

@@ -43,7 +43,7 @@ namespace SmartDC.Controls
             Rectangle rect = this.ClientRectangle;
             if (!Selected)
             {
-                g.FillRectangle(Host.Brushes.Backrgound, rect);
+                g.FillRectangle(Host.Brushes.Background, rect);
                 textBrush = Host.Brushes.Text;
             }
             else

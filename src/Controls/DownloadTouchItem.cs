@@ -156,7 +156,7 @@ namespace SmartDC.Controls
 			if (Selected == false)
 			{
 				//Fill entire background
-				g.FillRectangle(Host.Brushes.Backrgound, clientRec);
+				g.FillRectangle(Host.Brushes.Background, clientRec);
 
 				//and progress bar
 				textBrush = Host.Brushes.Text;

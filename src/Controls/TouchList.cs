@@ -10,7 +10,7 @@ namespace SmartDC.Controls
     /// </summary>
     public class TouchBrushes
     {
-        public readonly Brush Backrgound = new SolidBrush(Color.White);
+        public readonly Brush Background = new SolidBrush(Color.White);
         public readonly Brush Text = new SolidBrush(Color.Black);
         public readonly Brush BackgroundSelected = new SolidBrush(Color.FromArgb(49, 106, 197));
         public readonly Brush TextSelected = new SolidBrush(Color.White);
@@ -94,7 +94,7 @@ namespace SmartDC.Controls
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            e.Graphics.FillRectangle(Brushes.Backrgound, ClientRectangle);
+            e.Graphics.FillRectangle(Brushes.Background, ClientRectangle);
             LayoutRows();
             foreach (TouchItem item in page.Items)
                 if (item.ClientRectangle.IntersectsWith(e.ClipRectangle))
