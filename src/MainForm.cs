@@ -80,7 +80,7 @@ namespace SmartDC
         {
             results.Items.Sort(delegate(TouchItem a, TouchItem b)
             {
-                return ((SearchResultTouchItem)b).SouresCount.CompareTo(((SearchResultTouchItem)a).SouresCount);
+                return ((SearchResultTouchItem)b).SourcesCount.CompareTo(((SearchResultTouchItem)a).SourcesCount);
             });
             list.Invalidate();
         }

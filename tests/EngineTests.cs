@@ -27,11 +27,11 @@ public class EngineTests
             TouchList list = Helpers.List(form);
             Helpers.Search(form, "song");
             List<TouchItem> rows = list.Page.Items;
-            Assert.Equal(new[] { 1, 2 }, rows.Cast<SearchResultTouchItem>().Select(row => row.SouresCount).OrderBy(n => n));
+            Assert.Equal(new[] { 1, 2 }, rows.Cast<SearchResultTouchItem>().Select(row => row.SourcesCount).OrderBy(n => n));
 
-            rows.Sort((a, b) => ((SearchResultTouchItem)a).SouresCount.CompareTo(((SearchResultTouchItem)b).SouresCount));
+            rows.Sort((a, b) => ((SearchResultTouchItem)a).SourcesCount.CompareTo(((SearchResultTouchItem)b).SourcesCount));
             Helpers.Press(form.Controls.OfType<SearchBar>().Single(), 230);
-            Assert.Equal(new[] { 2, 1 }, rows.Cast<SearchResultTouchItem>().Select(row => row.SouresCount));
+            Assert.Equal(new[] { 2, 1 }, rows.Cast<SearchResultTouchItem>().Select(row => row.SourcesCount));
         }
     }
 
