@@ -38,7 +38,7 @@ namespace SmartDC.Controls
         #region Paint
         public override void Paint(Graphics g)
         {
-            Brush textBrush = null;
+            Brush textBrush;
 
             Rectangle rect = this.ClientRectangle;
             if (!Selected)

@@ -179,12 +179,12 @@ namespace SmartDC.Controls
 			format.Alignment = StringAlignment.Far;
 
 
-			Rectangle ProgressTextRectangle = ClientRectangle;
+			Rectangle progressTextRectangle = ClientRectangle;
 			// The percentage sits right-aligned in the rightmost 40 pixels, scaled by DPI.
-			ProgressTextRectangle.X = ProgressTextRectangle.Width - (int)(40.0 * Host.DpiFactor);
-			ProgressTextRectangle.Width = (int)(40 * Host.DpiFactor);
+			progressTextRectangle.X = progressTextRectangle.Width - (int)(40.0 * Host.DpiFactor);
+			progressTextRectangle.Width = (int)(40 * Host.DpiFactor);
 
-			g.DrawString(string.Format("{0}%", Progress), textFont, textBrush, (RectangleF)ProgressTextRectangle, format);
+			g.DrawString(string.Format("{0}%", Progress), textFont, textBrush, progressTextRectangle, format);
 			
 			//Draw separator line below item
 			g.DrawLine(Host.Brushes.LineSeparator, clientRec.X, clientRec.Y + clientRec.Height - 1,
@@ -197,12 +197,12 @@ namespace SmartDC.Controls
 			nameRectangle.Height = (int)(25 * Host.DpiFactor);
 			nameRectangle.Width -= (int)(6 * Host.DpiFactor);
 
-			g.DrawString(FileName, textFont, textBrush, (RectangleF)nameRectangle);
+			g.DrawString(FileName, textFont, textBrush, nameRectangle);
 			
 			Rectangle statusRectangle = ClientRectangle;
 			statusRectangle.X += (int)(3 * Host.DpiFactor);
 			// The status line starts 25 scaled pixels down, below the name box.
 			statusRectangle.Y += (int)(25 * Host.DpiFactor);
-			g.DrawString(Status, textInfoFont, textBrush, (RectangleF)statusRectangle);
+			g.DrawString(Status, textInfoFont, textBrush, statusRectangle);
 		}
 	}}

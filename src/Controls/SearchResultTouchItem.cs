@@ -59,7 +59,7 @@ namespace SmartDC.Controls
         {
             Result = result;
             FileName = result.Name;
-            FileSize = (long)result.Size;
+            FileSize = result.Size;
             SourcesCount = result.Sources.Count;
         }
         #endregion
@@ -117,7 +117,7 @@ namespace SmartDC.Controls
             g.DrawString(FileName, nameFont, textBrush, nameRect, format);
             g.DrawString(Util.FormatBytes(FileSize), infoFont, textBrush, (int)(rect.X + 29 * Host.DpiFactor), (int)(rect.Y + 26 * Host.DpiFactor));
             // The source count shares the info line with the size, starting at x 150 scaled.
-            g.DrawString(string.Format("Sources: {0}", SourcesCount.ToString()), infoFont, textBrush, (int)(rect.X + 150 * Host.DpiFactor), (int)(rect.Y + 26 * Host.DpiFactor));
+            g.DrawString(string.Format("Sources: {0}", SourcesCount), infoFont, textBrush, (int)(rect.X + 150 * Host.DpiFactor), (int)(rect.Y + 26 * Host.DpiFactor));
         }
         #endregion
     }

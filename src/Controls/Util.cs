@@ -154,10 +154,10 @@ namespace SmartDC
 
 			using (Graphics g = Graphics.FromHdc(hDC))
 			{
-				IntPtr hNewFont = SelectObject(hDC, hFont);
+				IntPtr hOldFont = SelectObject(hDC, hFont);
 				sz = MeasureString(g, text, rect, control is TextBox);
 				// The DC's previous font is selected back before the Graphics is disposed.
-				SelectObject(hDC, hNewFont);
+				SelectObject(hDC, hOldFont);
 			}
 			ReleaseDC(control.Handle, hDC);
 			DeleteObject(hFont);
