@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Windows.Forms;
-using SmartDC.Controls;
 
 namespace SmartDC.Controls
 {

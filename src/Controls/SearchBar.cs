@@ -106,21 +106,19 @@ namespace SmartDC.Controls
             filterDown = false;
             if (needRedraw)
             {
+                // Touch coordinates are divided by dpiFactor to match the 96-DPI rectangles.
+                // At factor 2, a tap at x 400 tests x 200, which is inside search.
+                if (searchRect.Contains((int)(e.X / dpiFactor), (int)(e.Y / dpiFactor)))
                 {
-                    // Touch coordinates are divided by dpiFactor to match the 96-DPI rectangles.
-                    // At factor 2, a tap at x 400 tests x 200, which is inside search.
-                    if (searchRect.Contains((int)(e.X / dpiFactor), (int)(e.Y / dpiFactor)))
-                    {
-                        if (SearchClicked != null)
-                            SearchClicked(this, EventArgs.Empty);
-                        Parent.Focus();
-                    }
-                    if (filterRect.Contains((int)(e.X / dpiFactor), (int)(e.Y / dpiFactor)))
-                    {
-                        if (FilterClicked != null)
-                            FilterClicked(this, EventArgs.Empty);
-                        Parent.Focus();
-                    }
+                    if (SearchClicked != null)
+                        SearchClicked(this, EventArgs.Empty);
+                    Parent.Focus();
+                }
+                if (filterRect.Contains((int)(e.X / dpiFactor), (int)(e.Y / dpiFactor)))
+                {
+                    if (FilterClicked != null)
+                        FilterClicked(this, EventArgs.Empty);
+                    Parent.Focus();
                 }
             }
             if (needRedraw)
@@ -133,18 +131,16 @@ namespace SmartDC.Controls
             // pressed. A redraw happens only when one is pressed.
             searchDown = false;
             filterDown = false;
+            if (searchRect.Contains((int)(e.X / dpiFactor), (int)(e.Y / dpiFactor)))
             {
-                if (searchRect.Contains((int)(e.X / dpiFactor), (int)(e.Y / dpiFactor)))
-                {
-                    searchDown = true;
-                }
-                if (filterRect.Contains((int)(e.X / dpiFactor), (int)(e.Y / dpiFactor)))
-                {
-                    filterDown = true;
-                }
-                if (searchDown || filterDown)
-                    Invalidate();
+                searchDown = true;
             }
+            if (filterRect.Contains((int)(e.X / dpiFactor), (int)(e.Y / dpiFactor)))
+            {
+                filterDown = true;
+            }
+            if (searchDown || filterDown)
+                Invalidate();
         }
         #endregion
         #region Background Stuff

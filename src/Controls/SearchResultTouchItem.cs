@@ -1,7 +1,6 @@
 using System.Drawing;
 using System.Windows.Forms;
 using FlowLib.Containers;
-using SmartDC.Controls;
 
 namespace SmartDC.Controls
 {
