@@ -31,7 +31,7 @@ namespace SmartDC
 	public static class Util
 	{
 
-		#region Vital for GetDeviceModel
+		#region Vital for DeviceModel
         private const uint SPI_GETOEMINFO = 258;
 		[DllImport("coredll.dll")]
 		private static extern bool SystemParametersInfo(uint uiAction, uint uiParam,
